@@ -25,10 +25,10 @@ namespace Telsalia.Crypt
                 case 3:
                     RC4.SetKey(key.ToString());
                     break;
-                case 5:
+                case 4:
                     MT.SetKey(key as List<byte>);
                     break;
-                case 6:
+                case 5:
                     DES.SetKey(key.ToString());
                     break;
             }
