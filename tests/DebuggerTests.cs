@@ -10,11 +10,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Points the log at a fresh folder before Debugger is first used, and stops its writer thread at the end.
+/// Runs as an Android player, whose streaming assets lie inside the read-only package, and points the log at a
+/// fresh folder before Debugger is first used; stops its writer thread at the end.
 /// </summary>
 public class LogFolder : IDisposable {
     public LogFolder() {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        Application.platform = RuntimePlatform.Android;
+        Application.streamingAssetsPath = Path.GetTempFileName() + "/assets";
     }
 
     public void Dispose() {

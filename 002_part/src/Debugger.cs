@@ -45,9 +45,9 @@ public static class Debugger {
             LogPath = Application.dataPath + "/../Temp/debug.log";
         }
         else if (Application.platform == RuntimePlatform.Android) {
-            if ( !Directory.Exists(Application.streamingAssetsPath))
-                Directory.CreateDirectory(Application.streamingAssetsPath);
-            LogPath = Application.streamingAssetsPath + "/debug.log";
+            if ( !Directory.Exists(Application.persistentDataPath))
+                Directory.CreateDirectory(Application.persistentDataPath);
+            LogPath = Application.persistentDataPath + "/debug.log";
         }
         else {
             LogPath = Application.persistentDataPath + "/debug.log";
@@ -273,9 +273,13 @@ public static class Debugger {
         // A copy is uploaded so the writer thread can keep the live file open while the PUT runs;
         // it blocks until the upload finishes.
         File.Copy(LogPath, path, true);
-        WebClient web = new WebClient();
-        web.Credentials = CredentialCache.DefaultNetworkCredentials;
-        web.UploadFile(url, "PUT", path);
-        File.Delete(path);
+        try {
+            using (WebClient web = new WebClient()) {
+                web.Credentials = CredentialCache.DefaultNetworkCredentials;
+                web.UploadFile(url, "PUT", path);
+            }
+        } finally {
+            File.Delete(path);
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which hosts this code and is not rebuilt here: only the members
-// that Debugger calls, so that it builds and runs outside Unity.
+// that Debugger and its tests use, so that it builds and runs outside Unity.
 using System;
 
 namespace UnityEngine {
