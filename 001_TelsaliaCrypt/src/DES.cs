@@ -43,7 +43,7 @@ namespace Telsalia.Crypt
 
                     outBytes = memStream.ToArray();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                     outBytes = null;
@@ -61,7 +61,7 @@ namespace Telsalia.Crypt
             }
             byte[] outBytes = null;
 
-            using (var memStream = new System.IO.MemoryStream())
+            using (var memStream = new MemoryStream())
             {
                 try
                 {
@@ -73,7 +73,7 @@ namespace Telsalia.Crypt
 
                     outBytes = memStream.ToArray();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     outBytes = null;
                 }
