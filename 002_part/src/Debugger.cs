@@ -169,50 +169,47 @@ public static class Debugger {
 
 
     public static void Log(string message) {
-        string message2 = message;
         if (OpenLog) {
-            message2  = message2 + " " + (LogStacks?GetStackInfo(2):"");
+            message  = message + " " + (LogStacks?GetStackInfo(2):"");
             if (LogLevelEnabled(LogLevel.Info)) {
-                string message3 = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Info" + "]: " + message2;
-                _log(message3);
+                string line = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Info" + "]: " + message;
+                _log(line);
                 if (ToEditor) {
-                    UnityEngine.Debug.Log(message3);
+                    UnityEngine.Debug.Log(line);
                 }
             }
         }
         // Listeners are notified even when OpenLog is off or the level is filtered out, and then
         // get the message without the stack suffix.
-        OnLog?.Invoke(LogLevel.Info, message2);
+        OnLog?.Invoke(LogLevel.Info, message);
     }
 
     public static void LogWarning(string message) {
-        string message2 = message;
         if ( OpenLog ) {
-            message2 = message2 + " " + (LogStacks ? GetStackInfo(2) : "");
+            message = message + " " + (LogStacks ? GetStackInfo(2) : "");
             if ( LogLevelEnabled(LogLevel.Warning) ) {
-                string message3 = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Warning" + "]: " + message2;
-                _log(message3);
+                string line = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Warning" + "]: " + message;
+                _log(line);
                 if ( ToEditor ) {
-                    UnityEngine.Debug.LogWarning(message3);
+                    UnityEngine.Debug.LogWarning(line);
                 }
             }
         }
-        OnLog?.Invoke(LogLevel.Warning, message2);
+        OnLog?.Invoke(LogLevel.Warning, message);
     }
 
     public static void LogError(string message) {
-        string message2 = message;
         if ( OpenLog ) {
-            message2 = message2 + " " + (LogStacks ? GetStackInfo(2) : "");
+            message = message + " " + (LogStacks ? GetStackInfo(2) : "");
             if ( LogLevelEnabled(LogLevel.Error) ) {
-                string message3 = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Error" + "]: " + message2;
-                _log(message3);
+                string line = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Error" + "]: " + message;
+                _log(line);
                 if ( ToEditor ) {
-                    UnityEngine.Debug.LogError(message3);
+                    UnityEngine.Debug.LogError(line);
                 }
             }
         }
-        OnLog?.Invoke(LogLevel.Error, message2);
+        OnLog?.Invoke(LogLevel.Error, message);
     }
 
     static string getExceptionTraceMessage(Exception ex) {
@@ -226,21 +223,20 @@ public static class Debugger {
     }
 
     public static void LogException(Exception exception) {
-        string full = getExceptionTraceMessage(exception);
-        string message2 = full;
+        string message = getExceptionTraceMessage(exception);
 
         if ( OpenLog ) {
-            message2 = message2 + " " + (LogStacks ? GetStackInfo(2) : "");
+            message = message + " " + (LogStacks ? GetStackInfo(2) : "");
             if ( LogLevelEnabled(LogLevel.Exception) ) {
-                string message3 = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Exception" + "]: " + message2;
-                _log(message3);
+                string line = "[" + DateTime.Now.ToString("yyMMdd HH:mm:ss,fff") + "-" + "Exception" + "]: " + message;
+                _log(line);
                 if ( ToEditor ) {
                     UnityEngine.Debug.LogException(exception);
                 }
             }
         }
         // Listeners receive exceptions as LogLevel.Error, not LogLevel.Exception.
-        OnLog?.Invoke(LogLevel.Error, message2);
+        OnLog?.Invoke(LogLevel.Error, message);
     }
 
     static bool LogLevelEnabled(LogLevel logLevel) {
