@@ -65,11 +65,11 @@ public static class Debugger {
             return;
 
         LogLevel level = typeToLogLevel(type);
-        string all = "";
+        string all;
         // Enum order makes a lower value more severe, so with DetailLevel Error only errors and
         // exceptions carry the engine stack trace.
-        if (DetailLevel >= level) all = $"{all}{condition}\n{stackTrace}";
-        else all = $"{all}{condition}";
+        if (DetailLevel >= level) all = $"{condition}\n{stackTrace}";
+        else all = condition;
         all = $"[{DateTime.Now.ToString("yyMMdd HH:mm:ss,fff")}-{level}]: {all}";
         _log(all);
     }
@@ -87,7 +87,7 @@ public static class Debugger {
 
     static string GetStacksInfo() {
         StringBuilder sb = new StringBuilder();
-        var stacks = new System.Diagnostics.StackTrace().GetFrames();
+        var stacks = new StackTrace().GetFrames();
         // Starting at 2 leaves out this method and its immediate caller.
         for (int i = 2; i < stacks.Length; i++) {
             sb.AppendLine(stacks[i].ToString());
