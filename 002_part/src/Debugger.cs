@@ -132,7 +132,7 @@ public static class Debugger {
             // This null check and assignment run outside the lock, so two threads logging at once
             // may each start a writer.
             if (wrThread == null) {
-                wrThread = new Thread(writeLgQueue);
+                wrThread = new Thread(writeLogQueue);
                 wrThread.Start();
             }
         }
@@ -143,7 +143,7 @@ public static class Debugger {
     /// Swaps in a fresh list under the lock so writing to disk never holds queueLock; messages
     /// reach the file at most about every three seconds.
     /// </summary>
-    static void writeLgQueue() {
+    static void writeLogQueue() {
         while (SaveLog) {
             List<string> w = null;
             lock (queueLock) {
